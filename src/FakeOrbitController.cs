@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -438,6 +439,13 @@ public void MyOnDrag()
             touchCenter = (Input.GetTouch(0).position + Input.GetTouch(1).position)/2;
             MyOnZoom();
         }
+    }
+    // The external frame's pinch: previous positions are current + delta, as its deltas are old
+    // minus new.
+    if (touchInfo && touchInfo.m_Initialised && touchInfo.touchCount > 1)
+    {
+        touchDelta = (TouchPos - TouchPos1).magnitude - ((TouchPos + deltaTouchPos) - (TouchPos1 + deltaTouchPos1)).magnitude;
+        MyOnZoom();
     }
 }
 
