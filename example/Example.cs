@@ -121,7 +121,7 @@ public static class Example
             switch (a.FirstOrDefault())
             {
                 case "frames":
-                    Run(Int(a[1]), null, i => { });
+                    Run(Int(a[1]), null);
                     break;
                 case "mouse":
                     Run(Int(a[3]), Orbit.MyOnDrag, i =>
@@ -156,13 +156,13 @@ public static class Example
                     Component target = Owner(a[1], t => t.GetMethod(a[2]) != null);
                     var method = target.GetType().GetMethod(a[2]);
                     object[] args = method.GetParameters().Select((p, k) => Convert.ChangeType(a[3 + k], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-                    Run(1, () => method.Invoke(target, args), i => { });
+                    Run(1, () => method.Invoke(target, args));
                     break;
                 default:
                     return "unknown command: " + line;
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is InvalidOperationException || e is NullReferenceException)
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is InvalidCastException || e is InvalidOperationException || e is NullReferenceException)
         {
             return "cannot run '" + line + "': " + e.Message;
         }
@@ -170,11 +170,11 @@ public static class Example
     }
 
     // Each frame the input is set, then the frame runs with its UI events first; all is released after.
-    static void Run(int frames, Action events, Action<int> input)
+    static void Run(int frames, Action events, Action<int> input = null)
     {
         for (int i = 1; i <= frames; i++)
         {
-            input(i);
+            input?.Invoke(i);
             Host.Frame(events);
         }
         Input.Release();

@@ -43,8 +43,6 @@ namespace UnityEngine
         {
             this.name = name;
             transform = Attach(components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform());
-            foreach (Type type in components.Where(t => t != typeof(RectTransform)))
-                Attach((Component)Activator.CreateInstance(type));
             Host.scene.Add(this);
         }
 
@@ -117,14 +115,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One frame: the clock advances, new enabled behaviours Start, the UI events run, then
+        /// One frame of 1/60 s: the clock advances, new enabled behaviours Start, the UI events run, then
         /// Update, the coroutines that are due, and LateUpdate.
         /// </summary>
-        public static void Frame(Action events = null, float deltaTime = 1 / 60f)
+        public static void Frame(Action events = null)
         {
             Time.frameCount++;
-            Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
+            Time.deltaTime = 1 / 60f;
+            Time.time += Time.deltaTime;
             foreach (MonoBehaviour b in Behaviours().Where(b => !b.started))
             {
                 b.started = true;
@@ -146,7 +144,7 @@ namespace UnityEngine
         }
 
         static List<MonoBehaviour> Behaviours() =>
-            scene.ToList().SelectMany(g => g.components.OfType<MonoBehaviour>().ToList()).Where(b => b.enabled).ToList();
+            scene.SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
 
         static void Send(MonoBehaviour b, string message)
         {
