@@ -424,8 +424,8 @@ public void MyOnDrag()
         NGUIcamParent.GetChild(0).GetComponent<CamScript>().viewportOffset = -offsetCam;
     }
 
-    // touchDelta is the change in finger distance since the previous positions, rebuilt from the
-    // touch deltas. It is positive when the fingers spread, which zooms in. touchCenter is their
+    // touchDelta is the change in finger distance over half of each finger's touch delta, the same
+    // for both. It is positive when the fingers spread, which zooms in. touchCenter is their
     // midpoint.
     if (Input.touchCount == 2)
     {
@@ -433,7 +433,7 @@ public void MyOnDrag()
                 Input.GetTouch(1).phase == TouchPhase.Moved)
         {
             Vector2 delta = Input.GetTouch(0).position - Input.GetTouch(1).position;
-            Vector2 lastdelta = (Input.GetTouch(0).position - Input.GetTouch(0).FixedTouchDelta()/4f) - (Input.GetTouch(1).position - Input.GetTouch(1).FixedTouchDelta()/2f);
+            Vector2 lastdelta = (Input.GetTouch(0).position - Input.GetTouch(0).FixedTouchDelta()/2f) - (Input.GetTouch(1).position - Input.GetTouch(1).FixedTouchDelta()/2f);
 
             touchDelta = delta.magnitude - lastdelta.magnitude;
             touchCenter = (Input.GetTouch(0).position + Input.GetTouch(1).position)/2;

@@ -131,9 +131,21 @@ public class OrbitTests
     {
         FakeOrbitController orbit = Started();
         Example.Do("pinch 2 1");
-        Assert.Equal(1 + 0.015f / 300 * 1920, orbit.screen.transform.localScale.x, 4);
+        Assert.Equal(1 + 0.02f / 300 * 1920, orbit.screen.transform.localScale.x, 4);
         Example.Do("pinch -2 1");
         Assert.Equal(1, orbit.screen.transform.localScale.x, 4);
+
+        // Either finger moving alone gives the same step.
+        foreach (int moving in new[] { 0, 1 })
+        {
+            orbit = Started();
+            Touch still = new Touch { position = new Vector2(860, 540), phase = TouchPhase.Stationary, deltaTime = Time.deltaTime };
+            Touch moved = new Touch { position = new Vector2(1064, 540), deltaPosition = new Vector2(4, 0), phase = TouchPhase.Moved, deltaTime = Time.deltaTime };
+            Input.touches = moving == 0 ? new[] { moved, still } : new[] { still, moved };
+            Host.Frame(orbit.MyOnDrag);
+            Input.Release();
+            Assert.Equal(1 + 0.02f / 300 * 1920, orbit.screen.transform.localScale.x, 4);
+        }
 
         Example.Do("set Orbit scaleZoom false");
         Example.Do("pinch 2 3");
