@@ -135,6 +135,12 @@ public class OrbitTests
         Example.Do("pinch -2 1");
         Assert.Equal(1, orbit.screen.transform.localScale.x, 4);
 
+        Example.Do("set Orbit scaleZoom false");
+        Example.Do("pinch 2 3");
+        Assert.Equal(0, orbit.dummyScreenTransform.position.x, 3);
+        Example.Do("pinch 2 3 1400 700");
+        Assert.True(orbit.dummyScreenTransform.position.x < 0 && orbit.dummyScreenTransform.position.y < 0);
+
         // Either finger moving alone gives the same step.
         foreach (int moving in new[] { 0, 1 })
         {
@@ -146,12 +152,6 @@ public class OrbitTests
             Input.Release();
             Assert.Equal(1 + 0.02f / 300 * 1920, orbit.screen.transform.localScale.x, 4);
         }
-
-        Example.Do("set Orbit scaleZoom false");
-        Example.Do("pinch 2 3");
-        Assert.Equal(0, orbit.dummyScreenTransform.position.x, 3);
-        Example.Do("pinch 2 3 1400 700");
-        Assert.True(orbit.dummyScreenTransform.position.x < 0 && orbit.dummyScreenTransform.position.y < 0);
     }
 
     [Fact]
