@@ -198,8 +198,8 @@ public void MyOnZoom()
             g.PlayForward();
         }
 
-        ParticleSystem[] particleTweens = FindObjectsOfType(typeof(ParticleSystem)) as ParticleSystem[];
-        foreach(ParticleSystem g in particleTweens)
+        ParticleSystem[] particleSystems = FindObjectsOfType(typeof(ParticleSystem)) as ParticleSystem[];
+        foreach(ParticleSystem g in particleSystems)
         {
             g.renderer.enabled = false;
         }
@@ -219,8 +219,8 @@ public void MyOnZoom()
             g.PlayReverse();
         }
 
-        ParticleSystem[] particleTweens = FindObjectsOfType(typeof(ParticleSystem)) as ParticleSystem[];
-        foreach(ParticleSystem g in particleTweens)
+        ParticleSystem[] particleSystems = FindObjectsOfType(typeof(ParticleSystem)) as ParticleSystem[];
+        foreach(ParticleSystem g in particleSystems)
         {
             g.renderer.enabled = true;
         }
@@ -312,36 +312,35 @@ public void MyOnDrag()
         rotationForce = Mathf.Clamp(Input.GetTouch(0).FixedTouchDelta().x / (8f), -maxForce, maxForce);
     else if (Input.touchCount == 1 && panEnabled)
     {
-        // Here vertDelta carries the horizontal move and hortDelta the vertical one.
         screen.GetComponent<RectTransform>().GetWorldCorners(corners);
-        float vertDelta = Input.GetTouch(0).FixedTouchDelta().x/20f * sensibility;
-        float hortDelta = Input.GetTouch(0).FixedTouchDelta().y/20f * sensibility;
-        if(RectTransformUtility.WorldToScreenPoint(cam, corners[0]).x >= 0 && vertDelta > 0)
+        float horizontalDelta = Input.GetTouch(0).FixedTouchDelta().x/20f * sensibility;
+        float verticalDelta = Input.GetTouch(0).FixedTouchDelta().y/20f * sensibility;
+        if(RectTransformUtility.WorldToScreenPoint(cam, corners[0]).x >= 0 && horizontalDelta > 0)
         {
             if(RectTransformUtility.WorldToScreenPoint(cam, corners[3]).x >= Screen.width)
             {
-                vertDelta = 0f;
+                horizontalDelta = 0f;
             }
         }
-        if(RectTransformUtility.WorldToScreenPoint(cam, corners[3]).x <= Screen.width && vertDelta < 0)
+        if(RectTransformUtility.WorldToScreenPoint(cam, corners[3]).x <= Screen.width && horizontalDelta < 0)
         {
             if(RectTransformUtility.WorldToScreenPoint(cam, corners[0]).x <= 0)
             {
-                vertDelta = 0f;
+                horizontalDelta = 0f;
             }
         }
-        if(RectTransformUtility.WorldToScreenPoint(cam, corners[1]).y <= Screen.height && hortDelta < 0)
+        if(RectTransformUtility.WorldToScreenPoint(cam, corners[1]).y <= Screen.height && verticalDelta < 0)
         {
             if( RectTransformUtility.WorldToScreenPoint(cam, corners[3]).y <= 0)
             {
-                hortDelta = 0f;
+                verticalDelta = 0f;
             }
         }
-        if(RectTransformUtility.WorldToScreenPoint(cam, corners[3]).y >= 0 && hortDelta > 0)
+        if(RectTransformUtility.WorldToScreenPoint(cam, corners[3]).y >= 0 && verticalDelta > 0)
         {
             if(RectTransformUtility.WorldToScreenPoint(cam, corners[1]).y >= Screen.height)
             {
-                hortDelta = 0f;
+                verticalDelta = 0f;
             }
         }
 
@@ -360,7 +359,7 @@ public void MyOnDrag()
         // Pan is converted to world units as delta/200 of the rect's world width or height. A 40
         // px touch with sensibility 3 gives 6, and 6/200*600 = 18 units. The anchored position as
         // a fraction of screen size is then passed, negated, to CamScript.
-        dummyScreenTransform.transform.position += new Vector3((vertDelta / 200) * Mathf.Abs(zoomOffsetPos.x - zoomOffsetPos2.x), (hortDelta / 200) * Mathf.Abs(zoomOffsetPos1.y - zoomOffsetHeigth.y), 0);
+        dummyScreenTransform.transform.position += new Vector3((horizontalDelta / 200) * Mathf.Abs(zoomOffsetPos.x - zoomOffsetPos2.x), (verticalDelta / 200) * Mathf.Abs(zoomOffsetPos1.y - zoomOffsetHeigth.y), 0);
         Vector2 offsetCam = new Vector2(screen.GetComponent<RectTransform>().anchoredPosition.x/Screen.width,screen.GetComponent<RectTransform>().anchoredPosition.y/Screen.height);
         NGUIcamParent.GetChild(0).GetComponent<CamScript>().viewportOffset = -offsetCam;
     }
@@ -370,39 +369,39 @@ public void MyOnDrag()
     {
         screen.GetComponent<RectTransform>().GetWorldCorners(corners);
         // Without mouse motion the external touch deltas are used, with x negated.
-        float vertDelta = Input.GetAxis("Mouse X") * sensibility;
-        float hortDelta = Input.GetAxis("Mouse Y") * sensibility;
+        float horizontalDelta = Input.GetAxis("Mouse X") * sensibility;
+        float verticalDelta = Input.GetAxis("Mouse Y") * sensibility;
         if(Input.GetAxis("Mouse Y") == 0 && Input.GetAxis("Mouse X") == 0)
         {
-            vertDelta = -deltaTouchPos.x * sensibility;
-            hortDelta = deltaTouchPos.y * sensibility;
+            horizontalDelta = -deltaTouchPos.x * sensibility;
+            verticalDelta = deltaTouchPos.y * sensibility;
         }
-        if(RectTransformUtility.WorldToScreenPoint(cam, corners[0]).x >= 0 && vertDelta > 0)
+        if(RectTransformUtility.WorldToScreenPoint(cam, corners[0]).x >= 0 && horizontalDelta > 0)
         {
             if(RectTransformUtility.WorldToScreenPoint(cam, corners[3]).x >= Screen.width)
             {
-                vertDelta = 0f;
+                horizontalDelta = 0f;
             }
         }
-        if(RectTransformUtility.WorldToScreenPoint(cam, corners[3]).x <= Screen.width && vertDelta < 0)
+        if(RectTransformUtility.WorldToScreenPoint(cam, corners[3]).x <= Screen.width && horizontalDelta < 0)
         {
             if(RectTransformUtility.WorldToScreenPoint(cam, corners[0]).x <= 0)
             {
-                vertDelta = 0f;
+                horizontalDelta = 0f;
             }
         }
-        if(RectTransformUtility.WorldToScreenPoint(cam, corners[1]).y <= Screen.height && hortDelta < 0)
+        if(RectTransformUtility.WorldToScreenPoint(cam, corners[1]).y <= Screen.height && verticalDelta < 0)
         {
             if( RectTransformUtility.WorldToScreenPoint(cam, corners[3]).y <= 0)
             {
-                hortDelta = 0f;
+                verticalDelta = 0f;
             }
         }
-        if(RectTransformUtility.WorldToScreenPoint(cam, corners[3]).y >= 0 && hortDelta > 0)
+        if(RectTransformUtility.WorldToScreenPoint(cam, corners[3]).y >= 0 && verticalDelta > 0)
         {
             if(RectTransformUtility.WorldToScreenPoint(cam, corners[1]).y >= Screen.height)
             {
-                hortDelta = 0f;
+                verticalDelta = 0f;
             }
         }
 
@@ -418,7 +417,7 @@ public void MyOnDrag()
         Vector3 zoomOffsetHeigth = new Vector3(0,0,0);
         RectTransformUtility.ScreenPointToWorldPointInRectangle(screen.GetComponent<RectTransform>(), new Vector2(0,Screen.height), cam, out zoomOffsetHeigth);
         
-        dummyScreenTransform.transform.position += new Vector3((vertDelta / 200) * Mathf.Abs(zoomOffsetPos.x - zoomOffsetPos2.x), (hortDelta / 200) * Mathf.Abs(zoomOffsetPos1.y - zoomOffsetHeigth.y), 0);
+        dummyScreenTransform.transform.position += new Vector3((horizontalDelta / 200) * Mathf.Abs(zoomOffsetPos.x - zoomOffsetPos2.x), (verticalDelta / 200) * Mathf.Abs(zoomOffsetPos1.y - zoomOffsetHeigth.y), 0);
         Vector2 offsetCam = new Vector2(screen.GetComponent<RectTransform>().anchoredPosition.x/Screen.width,screen.GetComponent<RectTransform>().anchoredPosition.y/Screen.height);
 
         NGUIcamParent.GetChild(0).GetComponent<CamScript>().viewportOffset = -offsetCam;
