@@ -105,7 +105,7 @@ void Start()
 {
     // Scales maxzoom by screen aspect as maxzoom/4 + maxzoom*h/w. For maxzoom 2 on 1920x1080 this
     // is 0.5 + 2*0.5625 = 1.625.
-    maxzoom = maxzoom /4 + maxzoom * ((float)Screen.height / (float)Screen.width);
+    maxzoom = maxzoom /4 + maxzoom * ((float)Screen.height / Screen.width);
     corners = new Vector3[4];
     // The inspector list is replaced, so frames come only from Resources.
     images = new List<Texture>();
@@ -170,13 +170,6 @@ public void MyOnZoom()
     Vector3 zoomOffsetPos2 = new Vector3(0,0,0);
     RectTransformUtility.ScreenPointToWorldPointInRectangle(screen.GetComponent<RectTransform>(), new Vector2(Screen.width,0), cam, out zoomOffsetPos2);
 
-    Vector3 zoomOffsetPos1 = new Vector3(0,0,0);
-    RectTransformUtility.ScreenPointToWorldPointInRectangle(screen.GetComponent<RectTransform>(), new Vector2(0,0), cam, out zoomOffsetPos1);
-
-    Vector3 zoomOffsetHeigth = new Vector3(0,0,0);
-    RectTransformUtility.ScreenPointToWorldPointInRectangle(screen.GetComponent<RectTransform>(), new Vector2(0,Screen.height), cam, out zoomOffsetHeigth);
-
-    RectTransformUtility.ScreenPointToWorldPointInRectangle(screen.GetComponent<RectTransform>(), new Vector2(Screen.width,0), cam, out zoomOffsetPos2);
     // The step is scaled by the world width under the bottom screen edge. For example, a scroll of
     // 1 gives 0.1, and with a width of 600 that becomes 0.1/300*600 = 0.2.
     deltaZoom = deltaZoom / 300 * Mathf.Abs(zoomOffsetPos.x - zoomOffsetPos2.x);
