@@ -343,16 +343,13 @@ public void MyOnDrag()
         Vector3 zoomOffsetPos2 = new Vector3(0,0,0);
         RectTransformUtility.ScreenPointToWorldPointInRectangle(screen.GetComponent<RectTransform>(), new Vector2(Screen.width,0), cam, out zoomOffsetPos2);
 
-        Vector3 zoomOffsetPos1 = new Vector3(0,0,0);
-        RectTransformUtility.ScreenPointToWorldPointInRectangle(screen.GetComponent<RectTransform>(), new Vector2(0,0), cam, out zoomOffsetPos1);
-
         Vector3 zoomOffsetHeigth = new Vector3(0,0,0);
         RectTransformUtility.ScreenPointToWorldPointInRectangle(screen.GetComponent<RectTransform>(), new Vector2(0,Screen.height), cam, out zoomOffsetHeigth);
         
         // Pan is converted to world units as delta/200 of the rect's world width or height. A 40
         // px touch with sensibility 3 gives 6, and 6/200*600 = 18 units. The anchored position as
         // a fraction of screen size is then passed, negated, to CamScript.
-        dummyScreenTransform.transform.position += new Vector3((horizontalDelta / 200) * Mathf.Abs(zoomOffsetPos.x - zoomOffsetPos2.x), (verticalDelta / 200) * Mathf.Abs(zoomOffsetPos1.y - zoomOffsetHeigth.y), 0);
+        dummyScreenTransform.transform.position += new Vector3((horizontalDelta / 200) * Mathf.Abs(zoomOffsetPos.x - zoomOffsetPos2.x), (verticalDelta / 200) * Mathf.Abs(zoomOffsetPos.y - zoomOffsetHeigth.y), 0);
         Vector2 offsetCam = new Vector2(screen.GetComponent<RectTransform>().anchoredPosition.x/Screen.width,screen.GetComponent<RectTransform>().anchoredPosition.y/Screen.height);
         NGUIcamParent.GetChild(0).GetComponent<CamScript>().viewportOffset = -offsetCam;
     }
@@ -404,13 +401,10 @@ public void MyOnDrag()
         Vector3 zoomOffsetPos2 = new Vector3(0,0,0);
         RectTransformUtility.ScreenPointToWorldPointInRectangle(screen.GetComponent<RectTransform>(), new Vector2(Screen.width,0), cam, out zoomOffsetPos2);
 
-        Vector3 zoomOffsetPos1 = new Vector3(0,0,0);
-        RectTransformUtility.ScreenPointToWorldPointInRectangle(screen.GetComponent<RectTransform>(), new Vector2(0,0), cam, out zoomOffsetPos1);
-
         Vector3 zoomOffsetHeigth = new Vector3(0,0,0);
         RectTransformUtility.ScreenPointToWorldPointInRectangle(screen.GetComponent<RectTransform>(), new Vector2(0,Screen.height), cam, out zoomOffsetHeigth);
         
-        dummyScreenTransform.transform.position += new Vector3((horizontalDelta / 200) * Mathf.Abs(zoomOffsetPos.x - zoomOffsetPos2.x), (verticalDelta / 200) * Mathf.Abs(zoomOffsetPos1.y - zoomOffsetHeigth.y), 0);
+        dummyScreenTransform.transform.position += new Vector3((horizontalDelta / 200) * Mathf.Abs(zoomOffsetPos.x - zoomOffsetPos2.x), (verticalDelta / 200) * Mathf.Abs(zoomOffsetPos.y - zoomOffsetHeigth.y), 0);
         Vector2 offsetCam = new Vector2(screen.GetComponent<RectTransform>().anchoredPosition.x/Screen.width,screen.GetComponent<RectTransform>().anchoredPosition.y/Screen.height);
 
         NGUIcamParent.GetChild(0).GetComponent<CamScript>().viewportOffset = -offsetCam;
